@@ -49,6 +49,7 @@ public class AppLevelData
 	}
 	public static void ResetGameData ()
 	{
+		EnemyCount = 0;
 	}
 	public static int GetFontSize (int size)
 	{

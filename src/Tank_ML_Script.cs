@@ -57,13 +57,14 @@ public class Tank_ML_Script : MonoBehaviour
 				Invoke("FireMissile", 0.3f);
 			}
 		}
-		// Only the y component of the quaternion is copied, not the yaw angle, so the result is an
-		// unnormalized mix of components.
+		// Only the yaw is copied, so the tank turns about its vertical axis toward the player.
 		targetRotation = Quaternion.LookRotation(mTransform.position - PlayerHelicopter.position);
-		float y = targetRotation.y;
+		float y = targetRotation.eulerAngles.y;
 		Quaternion rotation = mTransform.rotation;
+		Vector3 eulerAngles = rotation.eulerAngles;
 		float num;
-		rotation.y = num = y;
+		eulerAngles.y = num = y;
+		rotation.eulerAngles = eulerAngles;
 		Quaternion quaternion;
 		mTransform.rotation = quaternion = rotation;
 	}

@@ -53,12 +53,14 @@ public class Tank_N1_Script : MonoBehaviour
 			weapon_Fire_Timer = 0;
 			if (vector.sqrMagnitude <= Range*Range) FireMissile();
 		}
-		// Same partial quaternion copy as Tank_ML_Script. Only the y component is replaced.
+		// Only the yaw is copied, so the tank turns about its vertical axis toward the player.
 		targetRotation = Quaternion.LookRotation(mTransform.position - PlayerHelicopter.position);
-		float y = targetRotation.y;
+		float y = targetRotation.eulerAngles.y;
 		Quaternion rotation = mTransform.rotation;
+		Vector3 eulerAngles = rotation.eulerAngles;
 		float num;
-		rotation.y = num = y;
+		eulerAngles.y = num = y;
+		rotation.eulerAngles = eulerAngles;
 		Quaternion quaternion;
 		mTransform.rotation = quaternion = rotation;
 	}
