@@ -312,14 +312,13 @@ public class JobTests
 	{
 		SoldiersScript soldier = Soldier("Marine_Troop_RocketGun", 5, 5, 5, 5);
 		SoldierWeapon weapon = (SoldierWeapon)soldier.GetComponent("SoldierWeapon");
-		Run(10.1f);
-		GameObject rocket = Clones("Rocket").First();
+		for (int frame = 0; frame < 11 * 60 && Clones("Rocket").Length == 0; frame++) Engine.RunFrame(1 / 60f);
+		GameObject rocket = Clones("Rocket").Single();
 		Assert.Equal(weapon.RocketLauncher.transform.position, rocket.transform.position);
 		AssertSameRotation(soldier.transform.rotation, rocket.transform.rotation);
 		Assert.Empty(Clones("SoldierBullet"));
-		int rockets = Clones("Rocket").Length;
 		Run(4.9f);
-		Assert.Equal(rockets, Clones("Rocket").Length);
+		Assert.Single(Clones("Rocket"));
 	}
 
 	[Fact]
