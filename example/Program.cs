@@ -62,12 +62,12 @@ n1Script.MissilePrefab = missile;
 n1Script.explosion_Prefab = explosion;
 n1Script.MissileTube = Make("MissileTube", 0, 3, -90).transform;
 
-// Soldier 0 starts on its spread point (its Range is 0); soldier 1 runs to within 2 units of its own.
+// Both soldiers run to within 2 units (their Range) of their spread points.
 Transform destination = Make("Destination", 10, 0, 20).transform;
 List<SoldiersScript> soldiers = new List<SoldiersScript>();
 foreach (string name in new string[] { "Marine_Troop_rifle", "Marine_Troop_RocketGun" })
 {
-	GameObject soldier = Make(name, 10, 0, 20 - 10 * soldiers.Count, "Enemy");
+	GameObject soldier = Make(name, 10, 0, 10 - 10 * soldiers.Count, "Enemy");
 	soldier.AddComponent<Animation>();
 	SoldiersScript soldierScript = soldier.AddComponent<SoldiersScript>();
 	soldierScript.Destination = destination;

@@ -54,6 +54,8 @@ public class EnemyHeliAI : MonoBehaviour
 	}
 	public void OnCollisionEnter (Collision collision)
 	{
+		// A wreck, tagged "Finish", takes no more hits.
+		if (gameObject.tag.Equals("Finish")) return;
 		string str = collision.gameObject.name;
 		// Matching is done by instance name, so the projectile prefabs must keep these names for
 		// hits to count.

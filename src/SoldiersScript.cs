@@ -42,9 +42,9 @@ public class SoldiersScript : MonoBehaviour
 		AppLevelData.EnemyCount = num + 1;
 		EnemyNo = num;
 		// Example: soldier 3 gets Range 6 and Delay 0.75 s, and its destination is offset to (x -
-		// 6, z + 6). Soldier 0 gets Range 0, so it only enters FIRE on reaching the exact
-		// position.
-		Range = EnemyNo * 2;
+		// 6, z + 6). Soldier 0 gets Range 2 like soldier 1, as the Lerp in Move never reaches an
+		// exact position.
+		Range = Mathf.Max(EnemyNo * 2, 2);
 		Delay = EnemyNo * 0.25f;
 		PlayerHelicopter = GameObject.FindGameObjectWithTag("Player").transform;
 		// Even and odd soldiers are offset to opposite diagonal sides of Destination.

@@ -270,7 +270,7 @@ public class JobTests
 	[Fact]
 	public void SoldierWaitsRunsFiresAndDies ()
 	{
-		Soldier("First", 0, 0, 0, 0);
+		SoldiersScript first = Soldier("First", 0, 0, 10, 10);
 		SoldiersScript soldier = Soldier("Marine_Troop_RocketGun", 20, 0, 10, 10);
 		Engine.RunFrame(0.1f);
 		Assert.Equal(EnemyStates.IDLE, soldier.enemyState);
@@ -278,6 +278,7 @@ public class JobTests
 		Assert.Equal(EnemyStates.RUN, soldier.enemyState);
 		Assert.InRange(soldier.transform.position.x, 19, 19.99f);
 		Run(20);
+		Assert.Equal(EnemyStates.FIRE, first.enemyState);
 		Assert.Equal(EnemyStates.FIRE, soldier.enemyState);
 		Assert.InRange(soldier.transform.position.x, 6, 10);
 		Assert.InRange(soldier.transform.position.z, 10, 14);
