@@ -27,12 +27,9 @@ public class EnemyHeliAI : MonoBehaviour
 	{
 		Target = Pos1.transform;
 		// Moves the rigidbody's centre of mass to z = -2 in local space; the other axes are kept.
-		int num = - 2;
 		Vector3 centerOfMass = rigidbody.centerOfMass;
-		float num2;
-		centerOfMass.z = num2 = num;
-		Vector3 vector;
-		rigidbody.centerOfMass = vector = centerOfMass;
+		centerOfMass.z = -2;
+		rigidbody.centerOfMass = centerOfMass;
 		HelicopterWeaponScript = (Helicopter_Weapon_Script)GameObject.FindGameObjectWithTag("Player").GetComponent("Helicopter_Weapon_Script") ;
 	}
 	public void Update ()
@@ -43,8 +40,7 @@ public class EnemyHeliAI : MonoBehaviour
 		else if (Vector3.Distance(mTransform.position, Pos2.transform.position) < 2) Target = Pos3.transform;
 		else if (Vector3.Distance(mTransform.position, Pos3.transform.position) < 2) Target = Pos4.transform;
 		else if (Vector3.Distance(mTransform.position, Pos4.transform.position) < 2) Target = Pos1.transform;
-		Vector3 position = Target.position;
-		Quaternion rotation = Quaternion.LookRotation(position - mTransform.position, Vector3.up);
+		Quaternion rotation = Quaternion.LookRotation(Target.position - mTransform.position, Vector3.up);
 		// Slerp by deltaTime * 1.5 turns gradually toward the target instead of snapping to it.
 		mTransform.rotation = Quaternion.Slerp(mTransform.rotation, rotation, Time.deltaTime * 1.5f);
 		mTransform.position = Vector3.MoveTowards(mTransform.position, Target.position, Time.deltaTime * 10.5f);
@@ -84,12 +80,11 @@ public class EnemyHeliAI : MonoBehaviour
 		Invoke("StopAnim", (float)4);
 		rigidbody.isKinematic = false;
 		rigidbody.constraints = RigidbodyConstraints.None;
-		int num = 0;
 		Material[] materials = renderer.materials;
-		for (int i = materials.Length; num < i; num++) 
+		for (int i = 0; i < materials.Length; i++) 
 		{
-			materials[num].SetColor("_Color", new Color(0.165f, 0.165f, 0.165f, (float)1));
-			materials[num].SetColor("_SpecColor", new Color((float)0, (float)0, (float)0));
+			materials[i].SetColor("_Color", new Color(0.165f, 0.165f, 0.165f, (float)1));
+			materials[i].SetColor("_SpecColor", new Color((float)0, (float)0, (float)0));
 		}
 	}
 	public void StopAnim ()

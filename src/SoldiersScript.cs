@@ -38,9 +38,7 @@ public class SoldiersScript : MonoBehaviour
 		enemyState = EnemyStates.IDLE;
 		// Each soldier takes the next number from a shared counter, so the spacing depends on
 		// Start order.
-		int num = AppLevelData.EnemyCount;
-		AppLevelData.EnemyCount = num + 1;
-		EnemyNo = num;
+		EnemyNo = AppLevelData.EnemyCount++;
 		// Example: soldier 3 gets Range 6 and Delay 0.75 s, and its destination is offset to (x -
 		// 6, z + 6). Soldier 0 gets Range 2 like soldier 1, as the Lerp in Move never reaches an
 		// exact position.
@@ -57,15 +55,12 @@ public class SoldiersScript : MonoBehaviour
 		{
 			// LookRotation takes the vector from the player to the soldier, so 180 degrees is
 			// added to face the player. Only yaw changes.
-			float num = Quaternion.LookRotation(mTransform.position - PlayerHelicopter.position).eulerAngles.y + 180;
+			float yaw = Quaternion.LookRotation(mTransform.position - PlayerHelicopter.position).eulerAngles.y + 180;
 			Quaternion rotation = mTransform.rotation;
 			Vector3 eulerAngles = rotation.eulerAngles;
-			float num2;
-			eulerAngles.y = num2 = num;
-			Vector3 vector;
-			rotation.eulerAngles = vector = eulerAngles;
-			Quaternion quaternion;
-			mTransform.rotation = quaternion = rotation;
+			eulerAngles.y = yaw;
+			rotation.eulerAngles = eulerAngles;
+			mTransform.rotation = rotation;
 		}
 		// Destroyed is checked only when neither of the earlier conditions applies.
 		if (DelayTimer >= Delay && enemyState == EnemyStates.IDLE) 
@@ -76,8 +71,7 @@ public class SoldiersScript : MonoBehaviour
 		else if (enemyState == EnemyStates.RUN && (mTransform.position.x <= DestPos.x + Range && mTransform.position.x >= DestPos.x - Range) && (mTransform.position.z <= DestPos.y + Range && mTransform.position.z >= DestPos.y - Range)) enemyState = EnemyStates.FIRE;
 		else if (Destroyed) enemyState = EnemyStates.DEAD;
 		DelayTimer += Time.deltaTime;
-		EnemyStates num3 = enemyState;
-		switch (num3) 
+		switch (enemyState) 
 		{
 		case EnemyStates.RUN:
 		{

@@ -55,14 +55,11 @@ public class Tank_N1_Script : MonoBehaviour
 		}
 		// Only the yaw is copied, so the tank turns about its vertical axis toward the player.
 		targetRotation = Quaternion.LookRotation(mTransform.position - PlayerHelicopter.position);
-		float y = targetRotation.eulerAngles.y;
 		Quaternion rotation = mTransform.rotation;
 		Vector3 eulerAngles = rotation.eulerAngles;
-		float num;
-		eulerAngles.y = num = y;
+		eulerAngles.y = targetRotation.eulerAngles.y;
 		rotation.eulerAngles = eulerAngles;
-		Quaternion quaternion;
-		mTransform.rotation = quaternion = rotation;
+		mTransform.rotation = rotation;
 	}
 	public void FireMissile ()
 	{
