@@ -46,7 +46,7 @@ public class EnemyHeliAI : MonoBehaviour
 		mTransform.position = Vector3.MoveTowards(mTransform.position, Target.position, Time.deltaTime * 10.5f);
 		// After Dismantle sets Hit, the body spins 3 degrees a frame until StopAnim removes this
 		// script.
-		if (Hit) mTransform.Rotate(new Vector3((float)0, (float)3, (float)0));
+		if (Hit) mTransform.Rotate(new Vector3(0, 3, 0));
 	}
 	public void OnCollisionEnter (Collision collision)
 	{
@@ -77,14 +77,14 @@ public class EnemyHeliAI : MonoBehaviour
 		// out.
 		gameObject.tag = "Finish";
 		HelicopterWeaponScript.UpdateTargetObjects();
-		Invoke("StopAnim", (float)4);
+		Invoke("StopAnim", 4f);
 		rigidbody.isKinematic = false;
 		rigidbody.constraints = RigidbodyConstraints.None;
 		Material[] materials = renderer.materials;
 		for (int i = 0; i < materials.Length; i++) 
 		{
-			materials[i].SetColor("_Color", new Color(0.165f, 0.165f, 0.165f, (float)1));
-			materials[i].SetColor("_SpecColor", new Color((float)0, (float)0, (float)0));
+			materials[i].SetColor("_Color", new Color(0.165f, 0.165f, 0.165f, 1));
+			materials[i].SetColor("_SpecColor", new Color(0, 0, 0));
 		}
 	}
 	public void StopAnim ()

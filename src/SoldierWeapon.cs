@@ -40,7 +40,7 @@ public class SoldierWeapon : MonoBehaviour
 		Vector3 vector = mTransform.position - PlayerTransform.position;
 		// The delay is redrawn every frame as a whole number from 5 to 10 (the int Range upper
 		// bound is exclusive), so the serialized value is overwritten.
-		weapon_Fire_Delay = (float)UnityEngine.Random.Range(5, 11);
+		weapon_Fire_Delay = UnityEngine.Random.Range(5, 11);
 		if (soldierScript.enemyState == EnemyStates.FIRE && weapon_Fire_Timer >= weapon_Fire_Delay) 
 		{
 			// Compares squared lengths to avoid a square root: 180 * 180 = 32400.

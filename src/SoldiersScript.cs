@@ -112,7 +112,7 @@ public class SoldiersScript : MonoBehaviour
 			Instantiate(ExplosionPrefab, mTransform.position, mTransform.rotation);
 			if (gameObject.name.Equals("Marine_Troop_rifle")) animation.CrossFade("Die_knocked_backward");
 			else animation.CrossFade("MRG_Daying_on_back");
-			Invoke("DestroyObject", (float)5);
+			Invoke("DestroyObject", 5f);
 		}
 	}
 	public void DestroyObject ()

@@ -49,7 +49,7 @@ public class Tank_APC_Script : MonoBehaviour
 		gameObject.tag = "Finish";
 		HelicopterWeaponScript.UpdateTargetObjects();
 		// The 5-second wait lets the destroy animation play before the object is removed.
-		Invoke("DestroyObject", (float)5);
+		Invoke("DestroyObject", 5f);
 	}
 	public void DestroyObject ()
 	{

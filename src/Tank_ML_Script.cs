@@ -69,7 +69,7 @@ public class Tank_ML_Script : MonoBehaviour
 	{
 		// The 180-degree yaw makes the missile face the player, because targetRotation looks away
 		// from the player.
-		Quaternion rotation = targetRotation * Quaternion.Euler((float)0, 180, (float)0);
+		Quaternion rotation = targetRotation * Quaternion.Euler(0, 180, 0);
 		// This check also stops the delayed second shot if the tank was destroyed within the 0.3
 		// s.
 		if (!gameObject.tag.Equals("Finish")) if (FireFromRightLauncher) 
@@ -112,7 +112,7 @@ public class Tank_ML_Script : MonoBehaviour
 		animator.SetBool("Destroy", true);
 		gameObject.tag = "Finish";
 		HelicopterWeaponScript.UpdateTargetObjects();
-		Invoke("DestroyObject", (float)5);
+		Invoke("DestroyObject", 5f);
 	}
 	public void DestroyObject ()
 	{

@@ -65,7 +65,7 @@ public class Tank_N1_Script : MonoBehaviour
 	{
 		print("FireMissie");
 		// Unlike Tank_ML_Script, this uses the tank's actual rotation, not targetRotation.
-		Quaternion rotation = mTransform.rotation * Quaternion.Euler((float)0, 180, (float)0);
+		Quaternion rotation = mTransform.rotation * Quaternion.Euler(0, 180, 0);
 		Instantiate(MissilePrefab, MissileTube.position, rotation);
 	}
 	public void OnCollisionEnter (Collision collision)
@@ -96,7 +96,7 @@ public class Tank_N1_Script : MonoBehaviour
 		animator.SetBool("Destroy", true);
 		gameObject.tag = "Finish";
 		HelicopterWeaponScript.UpdateTargetObjects();
-		Invoke("DestroyObject", (float)5);
+		Invoke("DestroyObject", 5f);
 	}
 	public void DestroyObject ()
 	{
