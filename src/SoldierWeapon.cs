@@ -37,14 +37,14 @@ public class SoldierWeapon : MonoBehaviour
 	}
 	public void Update ()
 	{
-		Vector3 vector = mTransform.position - PlayerTransform.position;
+		Vector3 fromPlayer = mTransform.position - PlayerTransform.position;
 		// The delay is redrawn every frame as a whole number from 5 to 10 (the int Range upper
 		// bound is exclusive), so the serialized value is overwritten.
 		weapon_Fire_Delay = UnityEngine.Random.Range(5, 11);
 		if (soldierScript.enemyState == EnemyStates.FIRE && weapon_Fire_Timer >= weapon_Fire_Delay) 
 		{
 			// Compares squared lengths to avoid a square root: 180 * 180 = 32400.
-			if (vector.sqrMagnitude <= Range*Range) 
+			if (fromPlayer.sqrMagnitude <= Range*Range) 
 			{
 				// The weapon is picked from the GameObject name; any name other than this one
 				// fires bullets.

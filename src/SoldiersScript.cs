@@ -95,8 +95,8 @@ public class SoldiersScript : MonoBehaviour
 		CurrentPos = new Vector2(mTransform.position.x, mTransform.position.z);
 		// Lerp by a fraction of the remaining distance slows the soldier as it nears the goal, so
 		// it may only ever get within Range of it.
-		Vector2 vector = Vector2.Lerp(CurrentPos, DestPos, Time.deltaTime * 0.15f);
-		mTransform.position = new Vector3(vector.x, mTransform.position.y, vector.y);
+		Vector2 nextPos = Vector2.Lerp(CurrentPos, DestPos, Time.deltaTime * 0.15f);
+		mTransform.position = new Vector3(nextPos.x, mTransform.position.y, nextPos.y);
 	}
 	public void Fire ()
 	{

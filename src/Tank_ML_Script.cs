@@ -44,12 +44,12 @@ public class Tank_ML_Script : MonoBehaviour
 	}
 	public void Update ()
 	{
-		Vector3 vector = mTransform.position - PlayerHelicopter.position;
+		Vector3 fromPlayer = mTransform.position - PlayerHelicopter.position;
 		weapon_Fire_Timer += Time.deltaTime;
 		if (weapon_Fire_Timer >= weapon_Fire_Delay) 
 		{
 			weapon_Fire_Timer = 0;
-			if (vector.sqrMagnitude <= Range*Range) 
+			if (fromPlayer.sqrMagnitude <= Range*Range) 
 			{
 				FireMissile();
 				// The second shot comes from the other launcher because FireMissile alternates

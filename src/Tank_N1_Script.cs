@@ -46,12 +46,12 @@ public class Tank_N1_Script : MonoBehaviour
 	}
 	public void Update ()
 	{
-		Vector3 vector = mTransform.position - PlayerHelicopter.position;
+		Vector3 fromPlayer = mTransform.position - PlayerHelicopter.position;
 		weapon_Fire_Timer += Time.deltaTime;
 		if (weapon_Fire_Timer >= weapon_Fire_Delay && !gameObject.tag.Equals("Finish")) 
 		{
 			weapon_Fire_Timer = 0;
-			if (vector.sqrMagnitude <= Range*Range) FireMissile();
+			if (fromPlayer.sqrMagnitude <= Range*Range) FireMissile();
 		}
 		// Only the yaw is copied, so the tank turns about its vertical axis toward the player.
 		targetRotation = Quaternion.LookRotation(mTransform.position - PlayerHelicopter.position);
