@@ -58,7 +58,7 @@ public class Tank_ML_Script : MonoBehaviour
 			}
 		}
 		// Only the yaw is copied, so the tank turns about its vertical axis toward the player.
-		targetRotation = Quaternion.LookRotation(mTransform.position - PlayerHelicopter.position);
+		targetRotation = Quaternion.LookRotation(fromPlayer);
 		Quaternion rotation = mTransform.rotation;
 		Vector3 eulerAngles = rotation.eulerAngles;
 		eulerAngles.y = targetRotation.eulerAngles.y;

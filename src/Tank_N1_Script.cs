@@ -54,7 +54,7 @@ public class Tank_N1_Script : MonoBehaviour
 			if (fromPlayer.sqrMagnitude <= Range*Range) FireMissile();
 		}
 		// Only the yaw is copied, so the tank turns about its vertical axis toward the player.
-		targetRotation = Quaternion.LookRotation(mTransform.position - PlayerHelicopter.position);
+		targetRotation = Quaternion.LookRotation(fromPlayer);
 		Quaternion rotation = mTransform.rotation;
 		Vector3 eulerAngles = rotation.eulerAngles;
 		eulerAngles.y = targetRotation.eulerAngles.y;
